@@ -211,6 +211,11 @@ public class TerminalUI : MonoBehaviour
                     }
                 }
             }
+            // A sequence shorter than the presses can't match them.
+            else
+            {
+                isCorrect = false;
+            }
             // A full match marks the object as hacked, so it drops out of later rows and checks,
             // and then calls sequence.Add() on it.
             if (isCorrect == true && s.sequence.sequence.Count == sequenceDone.Count)
