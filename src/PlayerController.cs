@@ -73,7 +73,10 @@ public class PlayerController : MonoBehaviour
                 }
             case GameManager.GameState.EndGame:
                 {
-                    player.playerState = Player.PlayerState.EndGame;
+                    if (player)
+                    {
+                        player.playerState = Player.PlayerState.EndGame;
+                    }
                     EndGame ();
                     break;
                 }

@@ -81,11 +81,11 @@ public class GameTests
     public void HackedHouseEndsTheRound ()
     {
         // The Fridge before the TV.
-        Run (Start);
+        Run (Start + "+3");
         Hack (1, 0, 2);
         Assert.Matches ("^EndGame .* EndGame", Run (""));
         Assert.Equal (1, Terminal1.ValidateHackingInput ([4]));
-        Assert.Matches ("^InGame Ready Ready .* Platforming", Run ("1:A;"));
+        Assert.Matches ("^InGame Ready Ready .* Platforming", Run ("3:A;"));
         Assert.DoesNotContain (Program.house.hackableObjects, h => h.isAttacked);
         Hack (0, 1, 2);
         Assert.StartsWith ("MainMenu Connected Connected", Run ("1:X"));
