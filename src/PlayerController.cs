@@ -134,7 +134,7 @@ public class PlayerController : MonoBehaviour
 
     private void Platforming ()
     {
-        directionalInput = new Vector2 (actions.Move.Value.x, actions.Move.Value.y);
+        directionalInput = actions.Move.Value;
         // Deflection beyond 0.95 snaps to full, e.g. 0.97 becomes 1, so a stick that never quite
         // reaches its edge still gives full input.
         if (directionalInput.x > 0.95)
