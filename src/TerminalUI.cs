@@ -173,38 +173,38 @@ public class TerminalUI : MonoBehaviour
     {
         bool isCorrect = true;
 
-        List<BaseHackableObject> l = new List<BaseHackableObject>();
-        foreach(var h in house.hackableObjects)
+        List<BaseHackableObject> unhacked = new List<BaseHackableObject>();
+        foreach(var obj in house.hackableObjects)
         {
-            if (!h.isAttacked)
+            if (!obj.isAttacked)
             {
-                l.Add(h);
+                unhacked.Add(obj);
             }
         }
 
-        foreach (var s in l){
+        foreach (var obj in unhacked){
             isCorrect = true;
             // SEQUENCE HAS MORE BUTTONS THAT CURRENTLY PRESSED
-            if (s.sequence.sequence.Count > sequenceDone.Count)
+            if (obj.sequence.sequence.Count > sequenceDone.Count)
             {
                 for (var i=0;i<sequenceDone.Count; i++)
                 {
 
-                    if (s.sequence.sequence[i] != sequenceDone[i])
+                    if (obj.sequence.sequence[i] != sequenceDone[i])
                     {
                         isCorrect = false;
                     }
                 }
             }
             // SEQUENCE HAS SAME AMOUNT
-            else if (s.sequence.sequence.Count == sequenceDone.Count)
+            else if (obj.sequence.sequence.Count == sequenceDone.Count)
             {
 
-                foreach (var r in s.sequence.sequence)
+                foreach (var r in obj.sequence.sequence)
                 {
                     for (var i = 0; i < sequenceDone.Count; i++)
                     {
-                        if (s.sequence.sequence[i] != sequenceDone[i])
+                        if (obj.sequence.sequence[i] != sequenceDone[i])
                         {
                             isCorrect = false;
                         }
@@ -218,11 +218,11 @@ public class TerminalUI : MonoBehaviour
             }
             // A full match marks the object as hacked, so it drops out of later rows and checks,
             // and then calls sequence.Add() on it.
-            if (isCorrect == true && s.sequence.sequence.Count == sequenceDone.Count)
+            if (isCorrect == true && obj.sequence.sequence.Count == sequenceDone.Count)
             {
-                s.isAttacked = true;
+                obj.isAttacked = true;
 
-                s.sequence.Add();
+                obj.sequence.Add();
                 return 2; // ATTACKED
             }
             else if (isCorrect == true)
